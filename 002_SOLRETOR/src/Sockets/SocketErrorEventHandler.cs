@@ -1,0 +1,7 @@
+namespace SOLRETOR.Sockets
+{
+    /// <summary>
+    /// Soket hatası olayını işler.
+    /// </summary>
+    public delegate void SocketErrorEventHandler(object sender, SocketErrorEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace SOLRETOR.Sockets
+{
+    /// <summary>
+    /// Soket olayını işler.
+    /// </summary>
+    public delegate void SocketEventHandler(object sender, SocketEventArgs e);
+}
