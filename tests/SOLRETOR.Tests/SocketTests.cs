@@ -37,8 +37,8 @@ namespace SOLRETOR.Tests
             var atClient = new BlockingCollection<string>();
             var progress = new BlockingCollection<int>();
 
-            using (var server = new ServerSocket(port, 10, Key))
             using (var client = new ClientSocket("127.0.0.1", port, 1024, Key))
+            using (var server = new ServerSocket(port, 10, Key))
             {
                 server.ClientConnected += (s, e) => connected.Add(e.Client);
                 server.Received += (s, e) => atServer.Add(e);
@@ -69,8 +69,8 @@ namespace SOLRETOR.Tests
             new Random(1).NextBytes(bytes);
             string big = Convert.ToBase64String(bytes);
 
-            using (var server = new ServerSocket(port, 10, Key))
             using (var client = new ClientSocket("127.0.0.1", port, 1024, Key))
+            using (var server = new ServerSocket(port, 10, Key))
             {
                 server.Received += (s, e) => atServer.Add(e.Data);
                 server.Receiving += (s, e) => progress.Enqueue(e);
