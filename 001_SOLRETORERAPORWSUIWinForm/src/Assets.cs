@@ -120,6 +120,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             settings.SocketIdentity = IsNull(appSettings, "Identity", settings.SocketIdentity);
             settings.TryConnectionDelay = int.Parse(IsNull(appSettings, "Interval", settings.TryConnectionDelay.ToString()));
             settings.SendDataTimeout = int.Parse(IsNull(appSettings, "SendTimeout", settings.SendDataTimeout.ToString()));
+            settings.SqlCommandTimeout = int.Parse(IsNull(appSettings, "SqlCommandTimeout", settings.SqlCommandTimeout.ToString()));
             settings.LogFilePath = IsNull(appSettings, "LogFilePath", settings.LogFilePath);
 
             return settings;

@@ -64,6 +64,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
                 tbSocketIdentity.Text = _settings.SocketIdentity;
                 nudTryConnectionDelay.Value = _settings.TryConnectionDelay;
                 nudSendDataTimeout.Value = _settings.SendDataTimeout;
+                nudSqlCommandTimeout.Value = _settings.SqlCommandTimeout;
                 tbLogFolderPath.Text = _settings.LogFilePath;
             }
             else
