@@ -28,7 +28,7 @@ namespace SOLRETOR.Tests
             listener.Stop();
             DataFolder = Path.Combine(Path.GetTempPath(), "sqlstandin-" + Guid.NewGuid().ToString("N"));
 
-            var output = new DirectoryInfo(Path.GetDirectoryName(typeof(SqlServerStandIn).Assembly.Location));
+            var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             string configuration = output.Parent.Name;
             var root = output;
             while (!File.Exists(Path.Combine(root.FullName, "SOLRETOR.slnx"))) root = root.Parent;

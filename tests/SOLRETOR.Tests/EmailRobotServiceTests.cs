@@ -86,6 +86,33 @@ namespace SOLRETOR.Tests
         }
 
         [Fact]
+        public void SelectAndCountApplyEachFilter()
+        {
+            var service = new EmailRobotService(_sql.ConnectionString(), 100, 100);
+            service.Insert(Email("a@example.com", module: 500));
+            service.Insert(Email("a@example.com", module: 500, status: 2));
+            service.Insert(Email("b@example.com", module: 500, status: 2));
+            service.Insert(Email("b@example.com", module: 501));
+            DateTime now = DateTime.Now;
+
+            Func<SelectOptions, int> count = options =>
+            {
+                Assert.Equal(service.Count(options), service.Select(options).Count);
+                return service.Count(options);
+            };
+            Assert.Equal(3, count(new SelectOptions { Module = 500 }));
+            Assert.Equal(2, count(new SelectOptions { Module = 500, FromMailAddress = new MailAddress("a@example.com") }));
+            Assert.Equal(1, count(new SelectOptions { Module = 500, FromMailAddress = new MailAddress("b@example.com"), Status = 2 }));
+            Assert.Equal(3, count(new SelectOptions { Module = 500, Year = now.Year, Month = now.Month }));
+            Assert.Equal(0, count(new SelectOptions { Module = 500, Year = now.Year - 1 }));
+            Assert.Equal(0, count(new SelectOptions { Module = 500, Month = now.AddMonths(1).Month }));
+            Assert.Equal(3, count(new SelectOptions { Module = 500, FromDate = now.AddMinutes(-5), ToDate = now.AddMinutes(5) }));
+            Assert.Equal(0, count(new SelectOptions { Module = 500, FromDate = now.AddMinutes(5) }));
+            Assert.Equal(0, count(new SelectOptions { Module = 500, ToDate = now.AddMinutes(-5) }));
+            Assert.True(service.Count(null) >= 4);
+        }
+
+        [Fact]
         public void ASecondConstructionChangesNothing()
         {
             new EmailRobotService(_sql.ConnectionString(), 100, 100);

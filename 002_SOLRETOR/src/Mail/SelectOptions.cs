@@ -63,6 +63,18 @@ namespace SOLRETOR.Mail
                 cmd.Parameters.AddWithValue("@Month", Month.Value);
             }
 
+            if (FromDate.HasValue)
+            {
+                wq.Add("[CreatedDate] >= @FromDate");
+                cmd.Parameters.AddWithValue("@FromDate", FromDate.Value);
+            }
+
+            if (ToDate.HasValue)
+            {
+                wq.Add("[CreatedDate] <= @ToDate");
+                cmd.Parameters.AddWithValue("@ToDate", ToDate.Value);
+            }
+
             if (wq.Count > 0)
             {
                 q += Environment.NewLine + "WHERE " + string.Join(" AND" + Environment.NewLine + "      ", wq);
