@@ -26,6 +26,9 @@ namespace SOLRETOR.Sql
 
         private int _count;
 
+        /// İlk SQL hatası; SqlClient, InfoMessage olayında fırlatılan hatayı yuttuğu için komut bitince fırlatılır.
+        private BackupException _error;
+
         /// <summary>
         /// Yedek her ilerlediğinde, bu olay meydana gelir.
         /// </summary>
@@ -77,6 +80,7 @@ namespace SOLRETOR.Sql
 
             _started = true;
             _count = 1;
+            _error = null;
 
             using (SqlConnection connection = new SqlConnection(_connectionString))
             {
@@ -92,6 +96,7 @@ namespace SOLRETOR.Sql
                     command.Parameters.AddWithValue("@database", _database);
                     command.Parameters.AddWithValue("@path", _paths[0]);
                     command.ExecuteNonQuery();
+                    if (_error != null) throw _error;
 
                     for (int i = 1; i < _paths.Length; i++)
                     {
@@ -148,7 +153,8 @@ namespace SOLRETOR.Sql
             {
                 if (p.Class > 10)
                 {
-                    throw new BackupException(e.Message, e.Source, e.Errors);
+                    _error = _error ?? new BackupException(e.Message, e.Source, e.Errors);
+                    return;
                 }
             }
             OnProcess(_count++, e.Message);
