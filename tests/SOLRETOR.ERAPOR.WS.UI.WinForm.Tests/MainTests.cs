@@ -142,10 +142,12 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
             string log = Path.Combine(folder, "ERAPOR.log");
             File.WriteAllText(log, "ilk satır\n");
 
-            using (Config(log))
+            using (Config())
             using (var main = new Main(new LisansServisi()))
             {
                 main.Show();
+                // As the "..." folder chooser writes it: the folder, a backslash and ERAPOR.log.
+                ConfigFile.Field<TextBox>(main, "tbLogFolderPath").Text = folder + @"\ERAPOR.log";
                 var box = ConfigFile.Field<RichTextBox>(main, "rtbLog");
                 File.AppendAllText(log, "ikinci satır\n");
 
