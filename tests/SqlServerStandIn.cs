@@ -22,10 +22,7 @@ namespace SOLRETOR.Tests
 
         public SqlServerStandIn()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            Port = FreePort();
             DataFolder = Path.Combine(Path.GetTempPath(), "sqlstandin-" + Guid.NewGuid().ToString("N"));
 
             var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
@@ -42,6 +39,16 @@ namespace SOLRETOR.Tests
             });
             string line = _process.StandardOutput.ReadLine();
             if (line == null || !line.Contains("listening")) throw new InvalidOperationException("The SQL Server stand-in did not start: " + line);
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public string ConnectionString(string database = "SOLRETOR", string password = Password)

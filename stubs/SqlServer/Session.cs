@@ -20,7 +20,6 @@ namespace SqlServerStandIn
         private readonly Server _server;
         private readonly TcpClient _client;
         private SqliteConnection _connection;
-        private string _database;
         private bool _inTransaction;
         private long _transactionId;
 
@@ -116,9 +115,9 @@ namespace SqlServerStandIn
                 return;
             }
 
-            _database = _server.Find(database);
-            _connection = _server.Open(_database);
-            reply.EnvChange(1, _database, "master");
+            database = _server.Find(database);
+            _connection = _server.Open(database);
+            reply.EnvChange(1, database, "master");
             reply.EnvChange(7, new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 }, new byte[0]);
             reply.EnvChange(4, Tds.PacketSize.ToString(CultureInfo.InvariantCulture), Tds.PacketSize.ToString(CultureInfo.InvariantCulture));
             reply.LoginAck();

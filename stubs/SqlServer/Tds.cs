@@ -23,7 +23,7 @@ namespace SqlServerStandIn
             {
                 if (!ReadExactly(stream, header, 8)) return null;
                 type = header[0];
-                reset |= (header[1] & 0x18) != 0;
+                reset |= (header[1] & 0x08) != 0;
                 var body = new byte[((header[2] << 8) | header[3]) - 8];
                 if (!ReadExactly(stream, body, body.Length)) return null;
                 payload.Write(body, 0, body.Length);

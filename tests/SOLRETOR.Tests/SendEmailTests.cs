@@ -1,6 +1,4 @@
-using System.Net;
 using System.Net.Mail;
-using System.Net.Sockets;
 using netDumbster.smtp;
 using SOLRETOR.Mail;
 using Xunit;
@@ -19,10 +17,7 @@ namespace SOLRETOR.Tests
         [Fact]
         public void SendsTheStoredEmailThroughItsSmtpServer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = SqlServerStandIn.FreePort();
 
             using (SimpleSmtpServer smtp = SimpleSmtpServer.Start(port))
             {

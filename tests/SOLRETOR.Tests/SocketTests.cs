@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using SOLRETOR.Sockets;
@@ -13,15 +11,6 @@ namespace SOLRETOR.Tests
     {
         private const string Key = "gizli-anahtar";
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static T Take<T>(BlockingCollection<T> queue)
         {
             Assert.True(queue.TryTake(out T item, TimeSpan.FromSeconds(10)), "zaman aşımı");
@@ -31,7 +20,7 @@ namespace SOLRETOR.Tests
         [Fact]
         public void ServerAndClientExchangeStringsBothWays()
         {
-            int port = FreePort();
+            int port = SqlServerStandIn.FreePort();
             var connected = new BlockingCollection<Client>();
             var atServer = new BlockingCollection<ServerDataReceivedEventArgs>();
             var atClient = new BlockingCollection<string>();
@@ -62,7 +51,7 @@ namespace SOLRETOR.Tests
         [Fact]
         public void ALargeMessageArrivesInPiecesWithProgress()
         {
-            int port = FreePort();
+            int port = SqlServerStandIn.FreePort();
             var atServer = new BlockingCollection<string>();
             var progress = new ConcurrentQueue<ServerDataReceivingEventArgs>();
             var bytes = new byte[30000];
@@ -89,7 +78,7 @@ namespace SOLRETOR.Tests
         [Fact]
         public void ClientDisconnectedFiresWhenTheClientGoesAway()
         {
-            int port = FreePort();
+            int port = SqlServerStandIn.FreePort();
             var disconnected = new BlockingCollection<Client>();
             var connected = new BlockingCollection<Client>();
 
