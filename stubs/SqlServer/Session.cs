@@ -1,5 +1,5 @@
 // Stand-in for SQL Server: one client connection. PRELOGIN (no encryption), LOGIN7 with the one accepted
-// login, SQL batches, RPC sp_executesql with typed parameters, transaction-manager requests and attention;
+// login, SQL batches, RPC sp_executesql with typed parameters (int, bit, nvarchar, datetime), transaction-manager requests and attention;
 // every statement runs on the session's SQLite connection to the database the login names.
 using System;
 using System.Collections.Generic;
@@ -272,13 +272,8 @@ namespace SqlServerStandIn
             if (declared.StartsWith("bit")) return ColumnType.Bit;
             if (declared.StartsWith("datetime") || declared == "date") return ColumnType.DateTime;
             if (declared.Contains("char") || declared == "text") return ColumnType.NVarChar;
-            if (declared.StartsWith("bigint")) return ColumnType.BigInt;
-            if (declared.StartsWith("int")) return rows.Exists(r => r[column] is long && ((long)r[column] > int.MaxValue || (long)r[column] < int.MinValue)) ? ColumnType.BigInt : ColumnType.Int;
-            if (declared == "real" || declared.StartsWith("float")) return ColumnType.Float;
-            object sample = rows.Find(r => !(r[column] is DBNull))?[column];
-            if (sample is long) return ColumnType.Int;
-            if (sample is double) return ColumnType.Float;
-            if (sample is byte[]) return ColumnType.VarBinary;
+            if (declared.StartsWith("int")) return ColumnType.Int;
+            if (rows.Find(r => !(r[column] is DBNull))?[column] is long) return ColumnType.Int;
             return ColumnType.NVarChar;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Text;
-using System.Threading;
 using SOLRETOR.Sockets;
 using Xunit;
 
