@@ -182,6 +182,9 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             var document = XDocument.Load(startupPath + name);
             var appSettings = document.Root.Element("appSettings");
             var connectionStrings = document.Root.Element("connectionStrings");
+            // A section that loading does without is created here, so that its keys can be written.
+            if (connectionStrings == null) document.Root.Add(connectionStrings = new XElement("connectionStrings"));
+            if (appSettings == null) document.Root.Add(appSettings = new XElement("appSettings"));
             // The connection string is built from scratch, so only these four keywords are
             // written. Any other keywords in the existing ERAPOR string, such as timeouts or
             // pooling, do not survive a save.
@@ -217,7 +220,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
                 var element = adds.Where(x => x.Attribute("key").Value == key).FirstOrDefault();
                 if (element != null)
                 {
-                    element.Attribute("value").Value = value;
+                    element.SetAttributeValue("value", value);
                     return;
                 }
             }
@@ -248,7 +251,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
                 var element = adds.Where(x => x.Attribute("name")?.Value == "ERAPOR").FirstOrDefault();
                 if (element != null)
                 {
-                    element.Attribute("connectionString").Value = connectionString;
+                    element.SetAttributeValue("connectionString", connectionString);
                     return;
                 }
             }

@@ -79,8 +79,8 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
         void _timer_OnTick(object sender, EventArgs e)
         {
             _serviceController.Refresh();
-            ServiceControllerStatus status = _serviceController.Status;
-            string s = Assets.ServiceStatus(status);
+            ServiceControllerStatus status = GetServiceStatus();
+            string s = status == 0 ? "Yüklü değil" : Assets.ServiceStatus(status);
             // Only a change in the displayed status text updates the label and menu items, so the
             // once-per-second poll does no UI work while the state holds.
             if (s != _lastStatus)
@@ -104,6 +104,21 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             }
         }
         /// <summary>
+        /// The service's state, or 0 when the service is not installed, where Status throws
+        /// InvalidOperationException.
+        /// </summary>
+        private ServiceControllerStatus GetServiceStatus()
+        {
+            try
+            {
+                return _serviceController.Status;
+            }
+            catch (InvalidOperationException)
+            {
+                return 0;
+            }
+        }
+        /// <summary>
         /// FileSystemWatcher raises Changed on a thread-pool thread, so the RichTextBox must be
         /// updated through Invoke on the UI thread. Only the file named ERAPOR.log is followed,
         /// even though the filter admits every .log file in the folder.
@@ -116,9 +131,9 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             }
         }
         /// <summary>
-        /// Retries without delay until the whole file reads and renders; any exception, such as the
-        /// service still holding the file open, just starts another attempt, so this loop blocks
-        /// the UI thread until a read succeeds.
+        /// Reads the whole file and renders the new lines. Any exception, such as the service still
+        /// holding the file open or the file being gone, ends the attempt; the next change of the
+        /// file reads again from the same line count.
         /// </summary>
         private void UpdateLog(string path)
         {
@@ -145,11 +160,14 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
                     rtbLog.Select(rtbLog.TextLength, rtbLog.TextLength);
                     rtbLog.ScrollToCaret();
                     // Stored only after a successful render, so a failed attempt leaves the
-                    // previous baseline for the retry.
+                    // previous baseline for the next change.
                     _logFileLastRowCount = count;
                     isOk = true;
                 }
-                catch { }
+                catch
+                {
+                    break;
+                }
             }
         }
         private void btnSelectLogFile_Click(object sender, EventArgs e)
@@ -166,6 +184,8 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
         private void tbLogFolderPath_TextChanged(object sender, EventArgs e)
         {
             miClearLogFile.Enabled = !string.IsNullOrWhiteSpace(tbLogFolderPath.Text);
+            // Another file is followed from its first line.
+            _logFileLastRowCount = 0;
 
             // A log over 10000 lines turns live following off entirely instead of loading it into
             // the view; the watcher stays disabled until the path changes to a smaller or missing
@@ -216,9 +236,9 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             try
             {
                 _serviceController.Start(new string[] { "SOLRETOR_E-RAPOR" });
-                // WaitForStatus has no timeout here, so the UI thread blocks until the service
-                // reaches Running.
-                _serviceController.WaitForStatus(ServiceControllerStatus.Running);
+                // A service that fails while starting never reaches Running, so the wait ends after
+                // 30 seconds with a TimeoutException, shown below.
+                _serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
             }
             catch (Exception err)
             {
@@ -230,7 +250,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             try
             {
                 _serviceController.Stop();
-                _serviceController.WaitForStatus(ServiceControllerStatus.Stopped);
+                _serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
             }
             catch (Exception err)
             {
@@ -252,8 +272,11 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             {
                 DialogResult result = MessageBox.Show("Tüm log kayıtları silinecektir.\nDevam etmek istiyor musunuz?", "Onay", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
+                {
                     using (StreamWriter writer = File.CreateText(tbLogFolderPath.Text))
                         writer.Write("");
+                    _logFileLastRowCount = 0;
+                }
             }
         }
         private void miExit_Click(object sender, EventArgs e)
@@ -263,9 +286,11 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
         protected override void OnClosed(EventArgs e)
         {
             // The timer is stopped before the ServiceController is disposed so no later tick calls
-            // Refresh on a disposed controller.
+            // Refresh on a disposed controller; the watcher so no later change calls Invoke on the
+            // disposed log box.
             _timer.Stop();
             _timer.Dispose();
+            _watcher.Dispose();
             _serviceController.Dispose();
             base.OnClosed(e);
         }
@@ -302,9 +327,9 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             #endregion
 
             #region Check Service State
-            // Settings may be written only while the service is stopped or paused; any running or
-            // starting state blocks the save.
-            var status = _serviceController.Status;
+            // Settings may be written only while the service is stopped, paused or not installed; any
+            // running or starting state blocks the save.
+            var status = GetServiceStatus();
             if (status == ServiceControllerStatus.Running || status == ServiceControllerStatus.StartPending || status == ServiceControllerStatus.ContinuePending)
             {
                 // Thrown only as a signal to miSaveSettings_Click, which turns it into the

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
@@ -46,6 +47,26 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
                 Settings loaded = Assets.LoadSettings(ConfigFile.Name);
                 Assert.Equal(45000, loaded.SqlCommandTimeout);
                 Assert.Equal("ERAPOR", loaded.SqlInitialCatalog);
+            }
+        }
+
+        [Fact]
+        public void SaveWritesAConfigFileThatLoadingAcceptsWithoutSectionsOrValues()
+        {
+            var settings = new Settings { SqlDataSource = "db", SqlInitialCatalog = "ERAPOR", SqlUserId = "sa", SqlPassword = "pw", SocketServerIP = "10.0.0.1", SocketIdentity = "kimlik", LogFilePath = "/tmp/ERAPOR.log" };
+            using (new ConfigFile(null, ""))
+            {
+                File.WriteAllText(ConfigFile.PathOf, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration />\n");
+                Assets.SaveSettings(ConfigFile.Name, settings);
+                Assert.Equal("kimlik", Assets.LoadSettings(ConfigFile.Name).SocketIdentity);
+            }
+            using (new ConfigFile(null, "    <add key=\"Identity\" />\n"))
+            {
+                File.WriteAllText(ConfigFile.PathOf, File.ReadAllText(ConfigFile.PathOf).Replace("<connectionStrings>", "<connectionStrings>\n    <add name=\"ERAPOR\" />"));
+                Assets.SaveSettings(ConfigFile.Name, settings);
+                Settings loaded = Assets.LoadSettings(ConfigFile.Name);
+                Assert.Equal("kimlik", loaded.SocketIdentity);
+                Assert.Equal("db", loaded.SqlDataSource);
             }
         }
     }

@@ -32,12 +32,12 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
-        public static void Click(object form, string handler)
+        public static void Click(object form, string handler, EventArgs args = null)
         {
             try
             {
                 MethodInfo method = form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-                method.Invoke(form, method.GetParameters().Length == 0 ? null : new object[] { form, EventArgs.Empty });
+                method.Invoke(form, method.GetParameters().Length == 0 ? null : new object[] { form, args ?? EventArgs.Empty });
             }
             catch (TargetInvocationException e)
             {

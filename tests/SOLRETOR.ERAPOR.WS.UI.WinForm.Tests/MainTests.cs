@@ -37,6 +37,20 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
             ConfigFile.Click(main, "_timer_OnTick");
         }
 
+        private static string NewLog(string text)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            string log = Path.Combine(folder, "ERAPOR.log");
+            File.WriteAllText(log, text);
+            return log;
+        }
+
+        private static void Changed(Main main, string log)
+        {
+            ConfigFile.Click(main, "_watcher_OnChange", new FileSystemEventArgs(WatcherChangeTypes.Changed, Path.GetDirectoryName(log), "ERAPOR.log"));
+        }
+
         [Fact]
         public void StartFillsEveryFieldFromTheConfigFile()
         {
@@ -104,6 +118,30 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
         }
 
         [Fact]
+        public void ANotInstalledServiceShowsAsSuchAndSettingsStillSave()
+        {
+            using (Config())
+            using (var main = new Main(new LisansServisi()))
+            {
+                ServiceController.SetInstalled("ERAPOR", false);
+                try
+                {
+                    Tick(main);
+                    Assert.Equal("Servis: Yüklü değil.", ConfigFile.Field<ToolStripStatusLabel>(main, "lblServiceInfo").Text);
+                    Assert.True(ConfigFile.Field<ToolStripMenuItem>(main, "miStartService").Enabled);
+
+                    ConfigFile.Field<TextBox>(main, "tbLogFolderPath").Text = "/tmp/ERAPOR.log";
+                    ConfigFile.Click(main, "miSaveSettings_Click");
+                    Assert.Equal("Ayarlar kaydedildi.", ConfigFile.Field<ToolStripStatusLabel>(main, "lblProcessInfo").Text);
+                }
+                finally
+                {
+                    ServiceController.SetInstalled("ERAPOR", true);
+                }
+            }
+        }
+
+        [Fact]
         public void StartStopAndRestartShowInTheStatusBarAndMenu()
         {
             using (Config())
@@ -137,10 +175,8 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
         [Fact]
         public void LinesAppendedToTheLogShowUpLive()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder);
-            string log = Path.Combine(folder, "ERAPOR.log");
-            File.WriteAllText(log, "ilk satır\n");
+            string log = NewLog("ilk satır\n");
+            string folder = Path.GetDirectoryName(log);
 
             using (Config())
             using (var main = new Main(new LisansServisi()))
@@ -160,12 +196,38 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm.Tests
         }
 
         [Fact]
+        public void FollowingGoesOnAfterTheLogVanishesAndFromTheFirstLineOfAnotherLog()
+        {
+            string first = NewLog("1\n2\n3\n");
+            string second = NewLog("yeni dosya\nikinci satır\n");
+
+            using (Config())
+            using (var main = new Main(new LisansServisi()))
+            {
+                main.Show();
+                var box = ConfigFile.Field<RichTextBox>(main, "rtbLog");
+                ConfigFile.Field<TextBox>(main, "tbLogFolderPath").Text = first;
+                Changed(main, first);
+                Assert.Equal("1\n2\n3\n", box.Text);
+
+                File.Delete(first);
+                var clock = Stopwatch.StartNew();
+                // Should the read be retried on the UI thread, the file comes back after 5 seconds.
+                using (new System.Threading.Timer(_ => File.WriteAllText(first, ""), null, 5000, System.Threading.Timeout.Infinite))
+                    Changed(main, first);
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(4));
+
+                ConfigFile.Field<TextBox>(main, "tbLogFolderPath").Text = second;
+                Changed(main, second);
+                Assert.Equal("1\n2\n3\nyeni dosya\nikinci satır\n", box.Text);
+            }
+        }
+
+        [Fact]
         public void ALogOfOverTenThousandLinesTurnsFollowingOff()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder);
-            string log = Path.Combine(folder, "ERAPOR.log");
-            File.WriteAllLines(log, Enumerable.Repeat("satır", 10001));
+            string log = NewLog(string.Join("\n", Enumerable.Repeat("satır", 10001)));
+            string folder = Path.GetDirectoryName(log);
 
             using (Config())
             using (var main = new Main(new LisansServisi()))
