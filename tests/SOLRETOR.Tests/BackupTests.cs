@@ -27,6 +27,7 @@ namespace SOLRETOR.Tests
             var events = new List<BackupProcessEventArgs>();
             var backup = new Backup(_sql.ConnectionString(), "SOLRETOR", paths);
             backup.Process += (s, e) => events.Add(e);
+            File.WriteAllBytes(paths[1], new byte[1 << 20]);
 
             backup.Start();
 
@@ -44,6 +45,7 @@ namespace SOLRETOR.Tests
                     Assert.Equal("yedek", command.ExecuteScalar());
                 }
             }
+            Assert.Equal(File.ReadAllBytes(paths[0]), File.ReadAllBytes(paths[1]));
         }
 
         [Fact]
@@ -53,6 +55,7 @@ namespace SOLRETOR.Tests
             var e = Assert.Throws<BackupException>(() => backup.Start());
             Assert.Contains("Database 'YOK' does not exist.", e.Message);
             Assert.Equal(911, e.Errors[0].Number);
+            Assert.Throws<BackupException>(() => backup.Start());
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using SOLRETOR.Sockets;
 using Xunit;
 
@@ -10,9 +13,9 @@ namespace SOLRETOR.Tests
     {
         private const string Key = "gizli-anahtar";
 
-        private static T Take<T>(BlockingCollection<T> queue)
+        private static T Take<T>(BlockingCollection<T> queue, int seconds = 10)
         {
-            Assert.True(queue.TryTake(out T item, TimeSpan.FromSeconds(10)), "zaman aşımı");
+            Assert.True(queue.TryTake(out T item, TimeSpan.FromSeconds(seconds)), "zaman aşımı");
             return item;
         }
 
@@ -93,6 +96,78 @@ namespace SOLRETOR.Tests
 
                 Assert.Same(peer, Take(disconnected));
                 Assert.Empty(server.Clients);
+            }
+        }
+
+        [Fact]
+        public void EachSideSeesAClosedConnectionBeforeTheFirstPing()
+        {
+            int port = SqlServerStandIn.FreePort();
+            var connected = new BlockingCollection<Client>();
+            var disconnected = new BlockingCollection<Client>();
+            var clientDisconnected = new BlockingCollection<bool>();
+
+            using (var server = new ServerSocket(port, 10, Key))
+            {
+                server.ClientConnected += (s, e) => connected.Add(e.Client);
+                server.ClientDisconnected += (s, e) => disconnected.Add(e.Client);
+                server.Start();
+                using (var client = new ClientSocket("127.0.0.1", port, 1024, Key))
+                {
+                    client.Disconnected += (s, e) => clientDisconnected.Add(true);
+                    client.Connect();
+                    server.Close(Take(connected));
+                    Take(clientDisconnected, 3);
+                }
+
+                // A client that goes away while the size, then the data of a message is on its way.
+                foreach (byte[] part in new[] { new byte[] { 0, 100, 0 }, new byte[] { 0, 100, 0, 0, 0, 1, 2, 3 } })
+                {
+                    using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                    {
+                        socket.Connect("127.0.0.1", port);
+                        Client peer = Take(connected);
+                        socket.Send(part);
+                        socket.Shutdown(SocketShutdown.Send);
+                        while (Take(disconnected, 3) != peer) { }
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void ASynchronousReceiveGetsAMessageThenFailsOnAClosedConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            socket.Connect(listener.LocalEndpoint);
+            using (var client = new Client(socket, 1024, Key))
+            {
+                var sender = new Client(listener.AcceptSocket(), 1024, Key);
+                listener.Stop();
+                sender.Send("eşzamanlı ileti");
+                Assert.Equal("eşzamanlı ileti", client.Receive());
+
+                sender.Dispose();
+                Task<string> receive = Task.Run(() => client.Receive());
+                var e = Assert.Throws<AggregateException>(() => receive.Wait(TimeSpan.FromSeconds(3)));
+                Assert.IsType<SocketException>(e.InnerException);
+            }
+        }
+
+        [Fact]
+        public void DataWriterReadsAFourByteValueWrittenInPieces()
+        {
+            using (var writer = new DataWriter(2))
+            {
+                byte[] value = BitConverter.GetBytes(123456789);
+                writer.Start(4);
+                Array.Copy(value, 0, writer.Buffer, 0, 2);
+                writer.Write(2);
+                Array.Copy(value, 2, writer.Buffer, 0, 2);
+                writer.Write(2);
+                Assert.Equal(123456789, writer.ToInt32());
             }
         }
 

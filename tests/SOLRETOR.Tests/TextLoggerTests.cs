@@ -24,12 +24,17 @@ namespace SOLRETOR.Tests
         }
 
         [Fact]
-        public void KeepsAnExistingFileAndRefusesAMissingFolder()
+        public void KeepsAnExistingFileTakesABareNameAndRefusesAMissingFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".log");
             File.WriteAllText(path, "eski" + Environment.NewLine);
             new TextLogger(path).Info("yeni");
             Assert.Equal(2, File.ReadAllLines(path).Length);
+
+            string bare = Guid.NewGuid() + ".log";
+            new TextLogger(bare).Info("çalışma klasöründe");
+            Assert.Single(File.ReadAllLines(Path.Combine(Directory.GetCurrentDirectory(), bare)));
+            File.Delete(bare);
 
             string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "a.log");
             Assert.Throws<DirectoryNotFoundException>(() => new TextLogger(missing));

@@ -14,7 +14,7 @@ namespace SOLRETOR.Logging
             // Eğer dosya yok ise oluştur
             if (!File.Exists(filePath))
             {
-                string dir = Path.GetDirectoryName(filePath);
+                string dir = Path.GetDirectoryName(Path.GetFullPath(filePath));
 
                 // Klasör mevcut değilse hata ver
                 if (!Directory.Exists(dir))

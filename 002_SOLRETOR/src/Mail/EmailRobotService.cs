@@ -342,17 +342,19 @@ namespace SOLRETOR.Mail
                 client.Timeout = EmailSendTimeout;
 
                 // E-posta mesajını oluştur
-                var message = new MailMessage(model.From, model.To);
-                message.Subject = model.Subject;
-                message.Body = model.Body;
-                message.IsBodyHtml = true;
-
-                if(model.ReplyTo != null)
+                using (var message = new MailMessage(model.From, model.To))
                 {
-                    message.ReplyToList.Add(model.ReplyTo);
-                }
+                    message.Subject = model.Subject;
+                    message.Body = model.Body;
+                    message.IsBodyHtml = true;
 
-                client.Send(message);
+                    if(model.ReplyTo != null)
+                    {
+                        message.ReplyToList.Add(model.ReplyTo);
+                    }
+
+                    client.Send(message);
+                }
             }
         }
 

@@ -138,6 +138,8 @@ namespace SOLRETOR.Sockets
                         tempSocket.Dispose();
                         Socket = null;
                     }
+                    ARE1.Dispose();
+                    ARE2.Dispose();
                 }
                 _disposed = true;
             }

@@ -116,6 +116,7 @@ namespace SOLRETOR.Sockets
             _cryptoKey = cryptoKey;
             _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             _dataReceiver = new SocketDataReceiver(_socket, _bufferSize, _cryptoKey);
+            _dataReceiver.Error += (s, e) => OnDisconnected(new SocketEventArgs());
         }
 
 
@@ -144,7 +145,7 @@ namespace SOLRETOR.Sockets
                 catch
                 {
                     OnDisconnected(new SocketEventArgs());
-                    _pingTimer.Stop();
+                    _pingTimer?.Stop();
                 }
             };
             _pingTimer.Start();

@@ -135,7 +135,7 @@ namespace SOLRETOR.Sockets
         {
             if (Buffer == null) throw new InvalidOperationException("Writer has not started.");
             if (!IsFnished) throw new InvalidOperationException("Writing is not fnished.");
-            return BitConverter.ToInt32(Buffer, 0);
+            return BitConverter.ToInt32(Stream.ToArray(), 0);
         }
 
         /// <summary>

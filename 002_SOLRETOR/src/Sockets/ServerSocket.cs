@@ -120,6 +120,7 @@ namespace SOLRETOR.Sockets
                                 )
                             {
                                 Close(client);
+                                i--; // Kapatılan istemci listeden çıktı, sıradaki onun yerine geçti
                             }
                         }
                         catch (Exception exception)
@@ -130,7 +131,8 @@ namespace SOLRETOR.Sockets
                             )
                             {
                                 Close(client);
-                                break;
+                                i--; // Kapatılan istemci listeden çıktı, sıradaki onun yerine geçti
+                                continue;
                             }
                             throw;
                         }
@@ -258,6 +260,8 @@ namespace SOLRETOR.Sockets
             {
                 if (disposing)
                 {
+                    _pingTimer.Dispose();
+
                     while (Clients.Count != 0)
                     {
                         Close(Clients[0]);

@@ -82,29 +82,35 @@ namespace SOLRETOR.Sql
             _count = 1;
             _error = null;
 
-            using (SqlConnection connection = new SqlConnection(_connectionString))
+            try
             {
-                connection.InfoMessage += Connection_InfoMessage;
-                connection.FireInfoMessageEventOnUserErrors = true;
-
-                connection.Open();
-                using (SqlCommand command = new SqlCommand())
+                using (SqlConnection connection = new SqlConnection(_connectionString))
                 {
-                    command.Connection = connection;
-                    command.CommandTimeout = _timeout;
-                    command.CommandText = "BACKUP DATABASE @database TO DISK = @path WITH STATS = 1";
-                    command.Parameters.AddWithValue("@database", _database);
-                    command.Parameters.AddWithValue("@path", _paths[0]);
-                    command.ExecuteNonQuery();
-                    if (_error != null) throw _error;
+                    connection.InfoMessage += Connection_InfoMessage;
+                    connection.FireInfoMessageEventOnUserErrors = true;
 
-                    for (int i = 1; i < _paths.Length; i++)
+                    connection.Open();
+                    using (SqlCommand command = new SqlCommand())
                     {
-                        FileCopyWithProgres(_paths[0], _paths[i]);
-                    }
+                        command.Connection = connection;
+                        command.CommandTimeout = _timeout;
+                        command.CommandText = "BACKUP DATABASE @database TO DISK = @path WITH STATS = 1";
+                        command.Parameters.AddWithValue("@database", _database);
+                        command.Parameters.AddWithValue("@path", _paths[0]);
+                        command.ExecuteNonQuery();
+                        if (_error != null) throw _error;
 
-                    _started = false;
+                        for (int i = 1; i < _paths.Length; i++)
+                        {
+                            FileCopyWithProgres(_paths[0], _paths[i]);
+                        }
+                    }
                 }
+            }
+            finally
+            {
+                // Hata ile bitse de yedekleme yeniden başlatılabilir.
+                _started = false;
             }
         }
 
@@ -125,7 +131,7 @@ namespace SOLRETOR.Sql
             byte[] buffer = new byte[65536]; // 64 KB
 
             using (FileStream pathStream = File.OpenRead(path))
-            using (FileStream destinationStream = File.OpenWrite(destination))
+            using (FileStream destinationStream = File.Create(destination))
                 while (pathStream.CanRead)
                 {
                     /// Datadan okunan veri.

@@ -106,9 +106,9 @@ namespace SOLRETOR.Sockets.Internal
                 return;
             }
 
-            if (size == 0)
+            if (size == 0) // Karşı taraf bağlantıyı kapattı
             {
-                BeginReceive();
+                OnError(new SocketErrorEventArgs(new SocketException((int)SocketError.ConnectionReset)));
                 return;
             }
 
@@ -153,6 +153,12 @@ namespace SOLRETOR.Sockets.Internal
             catch (Exception e)
             {
                 OnError(new SocketErrorEventArgs(e));
+                return;
+            }
+
+            if (size == 0) // Karşı taraf bağlantıyı kapattı
+            {
+                OnError(new SocketErrorEventArgs(new SocketException((int)SocketError.ConnectionReset)));
                 return;
             }
 
@@ -211,6 +217,12 @@ namespace SOLRETOR.Sockets.Internal
             catch (Exception e)
             {
                 OnError(new SocketErrorEventArgs(e));
+                return;
+            }
+
+            if (size == 0) // Karşı taraf bağlantıyı kapattı
+            {
+                OnError(new SocketErrorEventArgs(new SocketException((int)SocketError.ConnectionReset)));
                 return;
             }
 
@@ -277,6 +289,7 @@ namespace SOLRETOR.Sockets.Internal
                 {
                     int newLength = length - total; // Alınıcak yeni length
                     int receiveLength = _socket.Receive(buffer, 0, Math.Min(newLength, _bufferSize), SocketFlags.None);
+                    if (receiveLength == 0) throw new SocketException((int)SocketError.ConnectionReset); // Karşı taraf bağlantıyı kapattı
                     total += receiveLength;
                     ms.Write(buffer, 0, receiveLength);
                 }

@@ -19,7 +19,7 @@ namespace System.Data
             {
                 T item = new T();
                 foreach (PropertyInfo pi in typeof(T).GetProperties())
-                    if (table.Columns.Contains(pi.Name) && table.Columns[pi.Name].DataType == pi.PropertyType)
+                    if (table.Columns.Contains(pi.Name) && table.Columns[pi.Name].DataType == pi.PropertyType && !row.IsNull(pi.Name))
                         pi.SetValue(item, row[pi.Name]);
                 list.Add(item);
             }
