@@ -287,9 +287,7 @@ namespace SOLRETOR.Mail
 
             if (errorFields.Count > 0)
             {
-                var ex = $"Hatalı alanlar bulunmaktadır:{string.Join(string.Empty, errorFields.Select(x => Environment.NewLine + " - " + x))}";
-
-                throw new EmailServiceException(ex);
+                throw new EmailServiceException($"Hatalı alanlar bulunmaktadır:{string.Join(string.Empty, errorFields.Select(x => Environment.NewLine + " - " + x))}");
             }
         }
 

@@ -29,58 +29,58 @@ namespace SOLRETOR.Mail
         {
             var cmd = new System.Data.SqlClient.SqlCommand();
 
-            string q = "SELECT * FROM [SOLRETOREmailRobot]";
+            string query = "SELECT * FROM [SOLRETOREmailRobot]";
 
-            List<string> wq = new List<string>();
+            List<string> conditions = new List<string>();
 
             if (Module.HasValue)
             {
-                wq.Add($"[Module] = @Module");
+                conditions.Add("[Module] = @Module");
                 cmd.Parameters.AddWithValue("@Module", Module.Value);
             }
 
             if (FromMailAddress != null)
             {
-                wq.Add($"[From] = @From");
+                conditions.Add("[From] = @From");
                 cmd.Parameters.AddWithValue("@From", FromMailAddress.Address);
             }
 
             if (Status.HasValue)
             {
-                wq.Add($"[Status] = @Status");
+                conditions.Add("[Status] = @Status");
                 cmd.Parameters.AddWithValue("@Status", Status.Value);
             }
 
             if (Year.HasValue)
             {
-                wq.Add("YEAR([CreatedDate]) = @Year");
+                conditions.Add("YEAR([CreatedDate]) = @Year");
                 cmd.Parameters.AddWithValue("@Year", Year.Value);
             }
 
             if (Month.HasValue)
             {
-                wq.Add("MONTH([CreatedDate]) = @Month");
+                conditions.Add("MONTH([CreatedDate]) = @Month");
                 cmd.Parameters.AddWithValue("@Month", Month.Value);
             }
 
             if (FromDate.HasValue)
             {
-                wq.Add("[CreatedDate] >= @FromDate");
+                conditions.Add("[CreatedDate] >= @FromDate");
                 cmd.Parameters.AddWithValue("@FromDate", FromDate.Value);
             }
 
             if (ToDate.HasValue)
             {
-                wq.Add("[CreatedDate] <= @ToDate");
+                conditions.Add("[CreatedDate] <= @ToDate");
                 cmd.Parameters.AddWithValue("@ToDate", ToDate.Value);
             }
 
-            if (wq.Count > 0)
+            if (conditions.Count > 0)
             {
-                q += Environment.NewLine + "WHERE " + string.Join(" AND" + Environment.NewLine + "      ", wq);
+                query += Environment.NewLine + "WHERE " + string.Join(" AND" + Environment.NewLine + "      ", conditions);
             }
 
-            cmd.CommandText = q;
+            cmd.CommandText = query;
 
             return cmd;
         }

@@ -132,10 +132,9 @@ namespace SOLRETOR.Sockets
                 {
                     if (Socket != null)
                     {
-                        Socket tempSocket = Socket;
-                        try { tempSocket.Shutdown(SocketShutdown.Both); }
+                        try { Socket.Shutdown(SocketShutdown.Both); }
                         catch { }
-                        tempSocket.Dispose();
+                        Socket.Dispose();
                         Socket = null;
                     }
                     ARE1.Dispose();

@@ -47,7 +47,7 @@ namespace SOLRETOR.Sockets
             if (totalSize == 0)
                 Percent = 0;
             else
-                Percent = (int)(((double)receivedSize / (double)totalSize) * (double)100);
+                Percent = (int)(((double)receivedSize / totalSize) * 100);
         }
     }
 }

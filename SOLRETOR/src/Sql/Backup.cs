@@ -155,9 +155,9 @@ namespace SOLRETOR.Sql
         /// <param name="e">Yedekleme ile ilgili veri.</param>
         private void Connection_InfoMessage(object sender, SqlInfoMessageEventArgs e)
         {
-            foreach (SqlError p in e.Errors)
+            foreach (SqlError error in e.Errors)
             {
-                if (p.Class > 10)
+                if (error.Class > 10)
                 {
                     _error = _error ?? new BackupException(e.Message, e.Source, e.Errors);
                     return;

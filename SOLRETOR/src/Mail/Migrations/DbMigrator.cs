@@ -83,7 +83,7 @@ namespace SOLRETOR.Mail.Migrations
         {
             if (_isDisposed) throw new ObjectDisposedException(GetType().Name);
 
-            string query = $"SELECT TOP 1 [VersionNumber] FROM [SOLRETOREmailRobotDbVersion] ORDER BY [VersionNumber] DESC";
+            string query = "SELECT TOP 1 [VersionNumber] FROM [SOLRETOREmailRobotDbVersion] ORDER BY [VersionNumber] DESC";
 
             var v = ExecuteScalar(query);
 

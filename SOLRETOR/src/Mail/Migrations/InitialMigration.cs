@@ -33,7 +33,7 @@ AND  TABLE_NAME = '{tableName.Replace("'", "''")}'";
 
         private void CreateVersionTable(DbMigrator migrator)
         {
-            if (IsTableExists(migrator, "SOLRETOREmailRobotDbVersion")) return;
+            if (IsTableExists(migrator, Constants.TABLE_NAME_VERSION)) return;
 
             string query = @"CREATE TABLE [SOLRETOREmailRobotDbVersion]
 (
@@ -46,9 +46,9 @@ AND  TABLE_NAME = '{tableName.Replace("'", "''")}'";
 
         private void CreateEmailTable(DbMigrator migrator)
         {
-            if (IsTableExists(migrator, "SOLRETOREmailRobot")) return;
+            if (IsTableExists(migrator, Constants.TABLE_NAME_EMAIL)) return;
 
-            string query = $@"CREATE TABLE [SOLRETOREmailRobot]
+            string query = @"CREATE TABLE [SOLRETOREmailRobot]
 (
     [Id] int NOT NULL IDENTITY(1,1) PRIMARY KEY,
     [Module] int NOT NULL,

@@ -37,11 +37,10 @@ namespace SOLRETOR.Sockets.Internal
             Rijndael rijndael = new Rijndael();
             buffer = rijndael.Encrypt(buffer, ENCODING.GetBytes(cryptoKey));
 
-            int length = buffer.Length;
-            byte[] lengthBuffer = BitConverter.GetBytes(length);
+            byte[] lengthBuffer = BitConverter.GetBytes(buffer.Length);
 
             byte[] newBuffer = new byte[1 + lengthBuffer.Length + buffer.Length];
-            newBuffer[0] = 0x00;
+            newBuffer[0] = (byte)SocketDataType.Data;
             Array.Copy(lengthBuffer, 0, newBuffer, 1, lengthBuffer.Length);
             Array.Copy(buffer, 0, newBuffer, 1 + lengthBuffer.Length, buffer.Length);
             return newBuffer;
