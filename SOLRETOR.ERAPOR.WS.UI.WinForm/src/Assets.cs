@@ -91,7 +91,7 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
             var connectionStrings = document.Root.Element("connectionStrings");
             var settings = new Settings();
             // Only the entry named "ERAPOR" is read, and any other connection strings are ignored.
-            var connectionString = GetConnectionString(document.Root.Element("connectionStrings"));
+            var connectionString = GetConnectionString(connectionStrings);
 
             if (connectionString != null)
             {
@@ -127,25 +127,24 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
         }
         /// <summary>
         /// Looks up an appSettings "add" entry by key and returns its value, falling back to
-        /// defaultKey when the section, the entry, its value attribute or its text is missing or
+        /// defaultValue when the section, the entry, its value attribute or its text is missing or
         /// blank. When a key appears more than once, the first one wins.
         /// </summary>
-        private static string IsNull(XElement appSettings, string key, string defaultKey)
+        private static string IsNull(XElement appSettings, string key, string defaultValue)
         {
             if (appSettings == null)
-                return defaultKey;
+                return defaultValue;
 
-            // The first element with this key is removed, and any duplicates remain.
             var element = appSettings.Elements("add").Where(x => x.Attribute("key").Value == key).FirstOrDefault();
             if (element == null)
-                return defaultKey;
+                return defaultValue;
 
             var value = element.Attribute("value");
             if (value == null)
-                return defaultKey;
+                return defaultValue;
 
             if (string.IsNullOrWhiteSpace(value.Value))
-                return defaultKey;
+                return defaultValue;
 
             return value.Value;
         }

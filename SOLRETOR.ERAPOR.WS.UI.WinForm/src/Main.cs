@@ -80,13 +80,13 @@ namespace SOLRETOR.ERAPOR.WS.UI.WinForm
         {
             _serviceController.Refresh();
             ServiceControllerStatus status = GetServiceStatus();
-            string s = status == 0 ? "Yüklü değil" : Assets.ServiceStatus(status);
+            string statusText = status == 0 ? "Yüklü değil" : Assets.ServiceStatus(status);
             // Only a change in the displayed status text updates the label and menu items, so the
             // once-per-second poll does no UI work while the state holds.
-            if (s != _lastStatus)
+            if (statusText != _lastStatus)
             {
-                _lastStatus = s;
-                lblServiceInfo.Text = "Servis: " + s + ".";
+                _lastStatus = statusText;
+                lblServiceInfo.Text = "Servis: " + statusText + ".";
                 // Pending start or continue counts as running, so Stop and Restart stay available
                 // while the service is coming up.
                 if (status == ServiceControllerStatus.Running || status == ServiceControllerStatus.StartPending || status == ServiceControllerStatus.ContinuePending)
